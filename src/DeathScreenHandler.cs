@@ -159,10 +159,10 @@ public class DeathScreenHandler : MonoBehaviour
         switch (gameManager.m_CurrentGamemode)
         {
             case "classic":
-                AchievementsManager.ShowLeaderboard("CLASSIC_LEADERBOARD_ID");
+                AchievementsManager.ShowLeaderboard(AchievementsManager.Score_Leaderbord_ID);
                 break;
             case "extreme":
-                AchievementsManager.ShowLeaderboard("EXTREME_LEADERBOARD_ID");
+                AchievementsManager.ShowLeaderboard(AchievementsManager.Extreme_Score_Leaderboard_ID);
                 break;
         }
     }

@@ -39,6 +39,12 @@ public class mainMenuController : MonoBehaviour {
     bool m_IsInShop;
     void Start ()
     {
+        if (!AchievementsManager.Initialized)
+        {
+            GooglePlayGames.PlayGamesPlatform.Activate();
+            Social.localUser.Authenticate((bool success) => { AchievementsManager.Initialized = success; });
+        }
+
         UpdateSoundSprite();
         UpdateNightSprite();
 
