@@ -35,21 +35,6 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public override bool Equals(object other)
-        {
-            return other is Object o ? this == o : other == null && IsNull(this);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Instantiate(original, null, null, null);
@@ -104,8 +89,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
         {
@@ -230,7 +213,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
         public T GetComponent<T>()
         {
@@ -240,11 +222,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
         }
     }
 

@@ -39,7 +39,7 @@ public class RoundTests : Play
 
         Assert.True(Manager.Score >= 3);
         Assert.True(most > 10);
-        Assert.True(!first.activeSelf || first.transform.position.y > 0);
+        Assert.True(!first.activeInHierarchy || first.transform.position.y > 0);
 
         GameObject particle = ParticleManager.Instance.ActiveParticles.Find(p => p != null);
         Assert.NotNull(particle);
