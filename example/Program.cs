@@ -30,9 +30,31 @@ public static class Game
     {
         string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         int frames = 1;
+        try
+        {
+            frames = Command(words);
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
+        {
+            Console.WriteLine("bad command: " + line);
+        }
+
+        for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+        {
+            Engine.Frame();
+        }
+        return !Engine.QuitRequested;
+    }
+
+    /// <summary>
+    /// Does what the command says; returns how many frames run after it.
+    /// </summary>
+    static int Command(string[] words)
+    {
+        int frames = 1;
         if (words.Length == 0)
         {
-            return true;
+            return 0;
         }
         else if (words[0] == "tap")
         {
@@ -60,14 +82,9 @@ public static class Game
         }
         else
         {
-            Console.WriteLine("unknown command: " + line);
+            throw new ArgumentException(words[0]);
         }
-
-        for (int i = 0; i < frames && !Engine.QuitRequested; i++)
-        {
-            Engine.Frame();
-        }
-        return !Engine.QuitRequested;
+        return frames;
     }
 
     /// <summary>
