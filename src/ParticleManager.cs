@@ -63,7 +63,7 @@ public class ParticleManager : MonoBehaviour {
     public GameObject DefaultParticle { get { return m_ParticlesPrefabs[m_DefaultParticle]; } }
     public GameObject[] ParticlePrefabs { get { return m_ParticlesPrefabs; } }
     public GameObject[] ParticleAnimations { get {  return m_ParticleAnimations; } }
-    public List<GameObject> ActiveParticles { get { return m_Particles; } }
+    public List<GameObject> ActiveParticles { get { m_Particles.RemoveAll(p => p == null); return m_Particles; } }  // Particles of a scene that was left are gone
     public static ParticleManager Instance { get { return m_Instance; } }
 
 }

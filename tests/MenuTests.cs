@@ -14,10 +14,14 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void Managers_StayOneAcrossSceneLoads()
+    public void Managers_StayOneAcrossSceneLoads_BackgroundParticlesKeepComing()
     {
         ColorManager colors = ColorManager.Instance;
-        Do("Menu OnPlayClick", "GameController PauseButtonClicked", "PauseScreen OnMenuClick");
+        for (int i = 0; i < 5; i++)
+        {
+            Do("Menu OnPlayClick", "wait 3", "GameController PauseButtonClicked", "PauseScreen OnMenuClick", "wait 3");
+            Assert.Contains(ParticleManager.Instance.ActiveParticles, p => p != null);
+        }
 
         Assert.Equal("menu", Engine.SceneName);
         Assert.Same(colors, ColorManager.Instance);
