@@ -112,16 +112,7 @@ public static class Game
                 Type t = ps[i].ParameterType;
                 args[i] = t.IsEnum ? Enum.Parse(t, words[i + 2], true) : Convert.ChangeType(words[i + 2], t, CultureInfo.InvariantCulture);
             }
-            try
-            {
-                m.Invoke(c, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                string error = e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace;
-                Engine.Errors.Add(error);
-                Console.WriteLine(error);
-            }
+            Engine.Call(() => m.Invoke(c, args));
             return;
         }
         Console.WriteLine("no method " + words[1] + " on " + words[0]);

@@ -51,8 +51,7 @@ namespace UnityEngine
         /// </summary>
         public static T MakePrefab<T>(T root) where T : Object
         {
-            GameObject go = root is Component c ? c.gameObject : (GameObject)(Object)root;
-            go.m_IsAsset = true;
+            GameObjectOf(root).m_IsAsset = true;
             s_Objects.RemoveAll(o => o.transform.root.gameObject.m_IsAsset);
             s_Loading?.RemoveAll(o => o.transform.root.gameObject.m_IsAsset);
             s_Behaviours.RemoveAll(b => b.transform.root.gameObject.m_IsAsset);
@@ -118,15 +117,9 @@ namespace UnityEngine
         {
             Time.Advance();
             StartAll();
-            foreach (MonoBehaviour b in s_Behaviours.ToArray())
-            {
-                if (b.m_Started && Alive(b)) b.Send("Update");
-            }
+            SendAll("Update");
             Resume(w => w == null || (w is WaitForSecondsRealtime r ? Time.unscaledTime >= r.m_Seconds : w is WaitForSeconds s && Time.time >= s.m_Seconds));
-            foreach (MonoBehaviour b in s_Behaviours.ToArray())
-            {
-                if (b.m_Started && Alive(b)) b.Send("LateUpdate");
-            }
+            SendAll("LateUpdate");
             Resume(w => w is WaitForEndOfFrame);
 
             foreach (GameObject go in s_Destroyed) Remove(go);
@@ -154,6 +147,14 @@ namespace UnityEngine
                     b.m_Started = true;
                     b.Send("Start");
                 }
+            }
+        }
+
+        static void SendAll(string message)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+            {
+                if (b.m_Started && Alive(b)) b.Send(message);
             }
         }
 
@@ -218,9 +219,17 @@ namespace UnityEngine
             foreach (Transform child in go.transform.m_Children) AddActive(child.gameObject, list);
         }
 
-        internal static IEnumerable<GameObject> SceneObjects()
+        internal static List<GameObject> SceneObjects()
         {
-            return s_Objects.ToArray();
+            return s_Objects;
+        }
+
+        /// <summary>
+        /// The object itself, or the one a component is on.
+        /// </summary>
+        internal static GameObject GameObjectOf(Object o)
+        {
+            return o is Component c ? c.gameObject : (GameObject)o;
         }
 
         internal static void Added(Component c)
@@ -258,7 +267,7 @@ namespace UnityEngine
             if (Alive(b)) b.Send("OnEnable");
         }
 
-        internal static void Deactivated(GameObject go)
+        internal static void Deactivated()
         {
             s_Routines.RemoveAll(r => !Alive(r.m_Owner));
         }
@@ -279,7 +288,7 @@ namespace UnityEngine
         /// <summary>
         /// Runs the game's code; what it throws is logged, as Unity does, and the frame goes on.
         /// </summary>
-        internal static void Call(Action action)
+        public static void Call(Action action)
         {
             try
             {
@@ -366,7 +375,6 @@ namespace UnityEngine
                 }
                 foreach (Transform child in g.transform.m_Children) stack.Push(child.gameObject);
             }
-            s_Routines.RemoveAll(r => r.m_Owner.m_Destroyed);
         }
 
         /// <summary>
@@ -375,7 +383,7 @@ namespace UnityEngine
         /// </summary>
         internal static T Instantiate<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
-            GameObject source = original is Component oc ? oc.gameObject : (GameObject)(Object)original;
+            GameObject source = GameObjectOf(original);
             var map = new Dictionary<Object, Object>();
             GameObject copy = Clone(source, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -396,7 +404,7 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name.EndsWith("(Clone)") || map.Count > 0 ? source.name : source.name + "(Clone)", false);
+            var go = new GameObject(map.Count > 0 ? source.name : source.name + "(Clone)", false);
             go.tag = source.tag;
             go.m_ActiveSelf = source.m_ActiveSelf;
             map[source] = go;

@@ -57,8 +57,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target is Component c ? c.gameObject : (GameObject)target;
-            go.transform.root.gameObject.m_DontDestroy = true;
+            Engine.GameObjectOf(target).transform.root.gameObject.m_DontDestroy = true;
         }
     }
 
@@ -111,7 +110,7 @@ namespace UnityEngine
             }
             else if (was && !activeInHierarchy)
             {
-                Engine.Deactivated(this);
+                Engine.Deactivated();
             }
         }
 
@@ -191,8 +190,11 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (go.tag == tag && go.activeInHierarchy) return go;
+            }
+            return null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
