@@ -315,14 +315,12 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            Log(methodName, args);
-            return Result<T>(m_ClassName + "." + methodName);
+            return Call<T>(methodName, args);
         }
 
         public T GetStatic<T>(string fieldName)
         {
-            Log(fieldName, new object[0]);
-            return Result<T>(m_ClassName + "." + fieldName);
+            return Call<T>(fieldName);
         }
 
         static T Result<T>(string what)
