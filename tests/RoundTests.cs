@@ -69,7 +69,7 @@ public class RoundTests : Play
         Assert.Contains("ACHIEVEMENT_BAD_LUCK_BRIAN_ID", Log);
         Assert.Equal(6, Dots);
 
-        Do("DeathScreen Replay", "tap", "wait 1", "wait 15");
+        PlayAndDie("DeathScreen Replay");
         Assert.Equal("HIGHSCORE: 1", Text("DeathScreen/Neppy/HighScore"));
         Assert.Equal(7, Dots);
 
