@@ -142,6 +142,7 @@ class ShopSystem : MonoBehaviour
             m_OtherItems[ItemID].UseState = UsedState.USED;
 
             CheckForUseStates(ItemID);
+            StatsHandler.Instance.SetString(StatsHandler.KEYS.USEDOTHERITEMS, m_OtherItems[ItemID].ID);
 
             Shop_Manager.Instance.selectingColorForItem = m_OtherItems[ItemID].ID;
             Shop_Manager.Instance.ColorPicker.SetActive(true);

@@ -46,6 +46,7 @@ public class Shop_Manager : MonoBehaviour {
         m_OthersObject.Find(selectingColorForItem).Find("Preview").GetComponent<RawImage>().color = ColorPicker.GetComponent<ColorPicker>().CurrentColor;
         ShopSystem.Instance.OtherItems[ShopSystem.Instance.GetOtherItemIDByName(selectingColorForItem)].UseState = ShopSystem.UsedState.USED;
         ShopSystem.Instance.CheckForUseStates(ShopSystem.Instance.GetOtherItemIDByName(selectingColorForItem));
+        StatsHandler.Instance.SetString(StatsHandler.KEYS.USEDOTHERITEMS, selectingColorForItem);
         ColorPicker.SetActive(false);
 
         ColorManager.Instance.CustomBackgroundColor = ColorPicker.GetComponent<ColorPicker>().CurrentColor;
@@ -99,6 +100,8 @@ public class Shop_Manager : MonoBehaviour {
         m_ShopContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, -yPos + 75);
 
         ShopSystem.Instance.UpdatePlayerPrefabs();
+        ColorPicker.GetComponent<ColorPicker>().CurrentColor = ColorManager.Instance.CustomBackgroundColor;
+        m_OthersObject.Find("custom_background").Find("Preview").GetComponent<RawImage>().color = ColorManager.Instance.CustomBackgroundColor;
 
         UpdateShop();
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,7 @@ public abstract class Play : IDisposable
     protected readonly string Folder = Directory.CreateTempSubdirectory("scheibe").FullName;
     readonly StringWriter m_Log = new StringWriter();
     readonly TextWriter m_Out = Console.Out;
+    readonly CultureInfo m_Culture = CultureInfo.CurrentCulture;
 
     protected Play()
     {
@@ -25,6 +27,7 @@ public abstract class Play : IDisposable
     public void Dispose()
     {
         Console.SetOut(m_Out);
+        CultureInfo.CurrentCulture = m_Culture;
         Directory.Delete(Folder, true);
         Assert.Empty(Engine.Errors);
     }

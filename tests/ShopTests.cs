@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -78,6 +79,7 @@ public class ShopTests : Play
     [Fact]
     public void ShopOthers_CustomBackgroundIsBoughtPickedUsedAndKept()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Dots = 10;
         Do("Menu OnShopClick", "UI OnOthersClick", "custom_background Clicked");
         Assert.True(Find("custom_background/Confirmation") != null);
@@ -92,13 +94,23 @@ public class ShopTests : Play
         Assert.Equal(10, Dots);
         Assert.True(Find("ColorPicker").GetComponent<ColorPicker>().FirstTime);
 
-        Do("ColorPicker AssignColor Hue 0.5", "ColorPicker AssignColor Saturation 1", "ColorPicker AssignColor R 0.2", "Shop ColorPickerAccept");
+        Restart();
+        Do("Menu OnShopClick");
+        Assert.Equal("used", Text("custom_background/Price"));
+
+        Do("default_pack Clicked", "CustomPicker OnClicked", "ColorPicker AssignColor Hue 0.5", "ColorPicker AssignColor Saturation 1", "ColorPicker AssignColor R 0.2", "Shop ColorPickerAccept");
         var picked = new Color(0.2f, 1, 1);
         Assert.True(Find("ColorPicker") == null);
         Assert.Equal(picked, Camera.main.backgroundColor);
         Assert.Equal(picked, Find("custom_background/Preview").GetComponent<RawImage>().color);
         Assert.Equal("used", Text("custom_background/Price"));
         Assert.Equal("not used", Text("default_pack/Price"));
+
+        Restart();
+        Do("Menu OnPlayClick", "GameController PauseButtonClicked", "PauseScreen OnMenuClick", "Menu OnShopClick");
+        Assert.Equal(picked, Camera.main.backgroundColor);
+        Assert.Equal(picked, Find("custom_background/Preview").GetComponent<RawImage>().color);
+        Assert.Equal("used", Text("custom_background/Price"));
 
         Do("default_pack Clicked");
         Assert.NotEqual(picked, Camera.main.backgroundColor);
