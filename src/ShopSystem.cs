@@ -348,14 +348,14 @@ class ShopSystem : MonoBehaviour
 
         for (int i = 0; i < players.Length; i++)
         {
-            players[i].transform.FindChild("GFX").GetComponent<SpriteRenderer>().sprite = m_Items[m_UsedItemID].Sprite;
+            players[i].transform.FindChild("GFX").GetComponent<SpriteRenderer>().sprite = GetUsedItem().Sprite;
         }
 
         for (int i = 0; i < m_PlayerPrefabs.Length; i++)
         {
             if (m_PlayerPrefabs[i] && m_PlayerPrefabs[i].FindChild("GFX"))
             {
-                m_PlayerPrefabs[i].FindChild("GFX").GetComponent<SpriteRenderer>().sprite = m_Items[m_UsedItemID].Sprite;
+                m_PlayerPrefabs[i].FindChild("GFX").GetComponent<SpriteRenderer>().sprite = GetUsedItem().Sprite;
             }
         }
     }
