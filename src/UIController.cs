@@ -68,6 +68,7 @@ public class UIController : MonoBehaviour {
     void Awake()
     {
         m_Instance = this;
+        CurrentWindow = "menu";
         m_Animation = GetComponent<Animation>();
         m_ShopOpenAnimation = m_Animation["OpenShop"];
         m_GotoOthersAnimation = m_Animation["ShopSwitchToOthers"];

@@ -77,6 +77,9 @@ public class MenuTests : Play
         Assert.Equal("game", Engine.SceneName);
         Assert.Equal("classic", gameManager.m_CurrentGamemode);
         Assert.True(gameManager.IsTutorial == false && Spheres == 3);
+
+        Do("GameController PauseButtonClicked", "PauseScreen OnMenuClick", "key Escape");
+        Assert.True(Find("ClosePopup") != null);
     }
 
     [Fact]
