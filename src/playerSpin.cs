@@ -20,13 +20,13 @@ public class playerSpin : MonoBehaviour {
     void Update()
     {
         m_CurSpin += m_SpinSpeed * Time.deltaTime;
-        if (m_CurSpin >= 360)
+        if (m_CurSpin >= Mathf.PI * 2)
         {
-            m_CurSpin -= 360;
+            m_CurSpin -= Mathf.PI * 2;
         }
-        else if (m_CurSpin <= -360)
+        else if (m_CurSpin <= -Mathf.PI * 2)
         {
-            m_CurSpin += 360;
+            m_CurSpin += Mathf.PI * 2;
         }
 
         m_Transform.position = m_StartPosition + new Vector2(Mathf.Cos(m_CurSpin) * m_Ausschwingung, Mathf.Sin(m_CurSpin) * m_Ausschwingung);

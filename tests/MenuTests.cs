@@ -11,6 +11,15 @@ public class MenuTests : Play
         Assert.True(AchievementsManager.Initialized);
         Assert.Contains("[play games] signed in", Log);
         Assert.Equal("1/5", Text("Shop/Bought_Items"));
+
+        Do("wait 89.5");
+        Vector3 last = Find("MenuPlayer").transform.position;
+        for (int i = 0; i < 60; i++)
+        {
+            Do("wait 0");
+            Assert.True(Vector3.Distance(last, Find("MenuPlayer").transform.position) < 0.1f);
+            last = Find("MenuPlayer").transform.position;
+        }
     }
 
     [Fact]
