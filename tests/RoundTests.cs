@@ -138,6 +138,7 @@ public class RoundTests : Play
         Do("DeathScreen OnShareClick");
         byte[] png = File.ReadAllBytes(Assert.Single(Directory.GetFiles(Folder, "*.png")));
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[..4]);
+        Assert.Contains("setType(image/png)", Log);
         Assert.Contains("startActivity(android.content.Intent.createChooser)", Log);
     }
 
