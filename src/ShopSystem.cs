@@ -142,7 +142,6 @@ class ShopSystem : MonoBehaviour
             m_OtherItems[ItemID].UseState = UsedState.USED;
 
             CheckForUseStates(ItemID);
-            StatsHandler.Instance.SetString(StatsHandler.KEYS.USEDOTHERITEMS, m_OtherItems[ItemID].ID);
 
             Shop_Manager.Instance.selectingColorForItem = m_OtherItems[ItemID].ID;
             Shop_Manager.Instance.ColorPicker.SetActive(true);
@@ -215,6 +214,7 @@ class ShopSystem : MonoBehaviour
                 m_OtherItems[GetOtherItemIDByName("custom_background")].UseState = UsedState.BOUGHT;
         }
 
+        StatsHandler.Instance.SetString(StatsHandler.KEYS.USEDOTHERITEMS, m_OtherItems[otherItem].ID);
         CheckForOneUsed();
     }
 

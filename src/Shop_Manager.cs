@@ -46,7 +46,6 @@ public class Shop_Manager : MonoBehaviour {
         m_OthersObject.Find(selectingColorForItem).Find("Preview").GetComponent<RawImage>().color = ColorPicker.GetComponent<ColorPicker>().CurrentColor;
         ShopSystem.Instance.OtherItems[ShopSystem.Instance.GetOtherItemIDByName(selectingColorForItem)].UseState = ShopSystem.UsedState.USED;
         ShopSystem.Instance.CheckForUseStates(ShopSystem.Instance.GetOtherItemIDByName(selectingColorForItem));
-        StatsHandler.Instance.SetString(StatsHandler.KEYS.USEDOTHERITEMS, selectingColorForItem);
         ColorPicker.SetActive(false);
 
         ColorManager.Instance.CustomBackgroundColor = ColorPicker.GetComponent<ColorPicker>().CurrentColor;
