@@ -42,8 +42,6 @@ class ShopSystem : MonoBehaviour
     [SerializeField]
     Transform[] m_PlayerPrefabs;
 
-    int m_UsedItemID;
-
     static ShopSystem m_Instance;
 
     void Awake()
@@ -310,8 +308,6 @@ class ShopSystem : MonoBehaviour
     {
         if (!m_Items[ItemID].Bought) return false;
 
-        m_UsedItemID = ItemID;
-
         StatsHandler.Instance.SetString(StatsHandler.KEYS.USED, m_Items[ItemID].Name);
         Shop_Manager.Instance.UpdateShop();
 
@@ -345,17 +341,18 @@ class ShopSystem : MonoBehaviour
     public void UpdatePlayerPrefabs()
     {
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        Sprite usedSprite = GetUsedItem().Sprite;
 
         for (int i = 0; i < players.Length; i++)
         {
-            players[i].transform.FindChild("GFX").GetComponent<SpriteRenderer>().sprite = GetUsedItem().Sprite;
+            players[i].transform.FindChild("GFX").GetComponent<SpriteRenderer>().sprite = usedSprite;
         }
 
         for (int i = 0; i < m_PlayerPrefabs.Length; i++)
         {
             if (m_PlayerPrefabs[i] && m_PlayerPrefabs[i].FindChild("GFX"))
             {
-                m_PlayerPrefabs[i].FindChild("GFX").GetComponent<SpriteRenderer>().sprite = GetUsedItem().Sprite;
+                m_PlayerPrefabs[i].FindChild("GFX").GetComponent<SpriteRenderer>().sprite = usedSprite;
             }
         }
     }
