@@ -38,13 +38,13 @@ public class shopItemClicked : MonoBehaviour {
 
             shopItemClicked s = g.GetComponent<shopItemClicked>();
             s.name = m_ItemName;
-            s.Kazoo(m_MyImage.sprite);
+            s.ShowPreview(m_MyImage.sprite);
         }
         else
             ShopSystem.Instance.UseItem(m_ItemName);
     }
 
-    public void Kazoo(Sprite icon)
+    public void ShowPreview(Sprite icon)
     {
         if (m_MyImage == null)
             m_MyImage = transform.FindChild("BG").FindChild("Player_Sprite").GetComponent<Image>();
