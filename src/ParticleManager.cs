@@ -29,7 +29,7 @@ public class ParticleManager : MonoBehaviour {
 
     public void CreateParticleAnimation(Vector2 SpawnPosition, GameObject ParticleAnimation)
     {
-        GameObject g = Instantiate(ParticleAnimation, SpawnPosition, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(ParticleAnimation, SpawnPosition, Quaternion.identity);
 
         m_Particles.Add(g);
 
@@ -38,7 +38,7 @@ public class ParticleManager : MonoBehaviour {
 
     public void CreateParticle(Vector2 SpawnPosition, GameObject ParticlePrefab)
     {
-        GameObject g = Instantiate(ParticlePrefab, SpawnPosition, Quaternion.identity) as GameObject;
+        GameObject g = Instantiate(ParticlePrefab, SpawnPosition, Quaternion.identity);
 
         m_Particles.Add(g);
     }

@@ -34,7 +34,7 @@ public class shopItemClicked : MonoBehaviour {
 
         if (!item.Bought)
         {
-            GameObject g = Instantiate(m_Prefab, m_PreviewObject) as GameObject;
+            GameObject g = Instantiate(m_Prefab, m_PreviewObject);
 
             shopItemClicked s = g.GetComponent<shopItemClicked>();
             s.name = m_ItemName;
