@@ -75,7 +75,7 @@ public class ColorManager : MonoBehaviour {
 
     #region Properties
 
-    public Color CustomBackgroundColor { get{ return m_CustomBackgroundColor; } set { m_CustomBackgroundColor = value; string[] s = StatsHandler.Instance.GetString(StatsHandler.KEYS.CUSTOMBACKGROUNDCOLOR, "1, 1, 1").Split(new char[] { ',' }); StatsHandler.Instance.SetString(StatsHandler.KEYS.CUSTOMBACKGROUNDCOLOR, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", value.r, value.g, value.b)); UpdateColors(); } }
+    public Color CustomBackgroundColor { get{ return m_CustomBackgroundColor; } set { m_CustomBackgroundColor = value; StatsHandler.Instance.SetString(StatsHandler.KEYS.CUSTOMBACKGROUNDCOLOR, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", value.r, value.g, value.b)); UpdateColors(); } }
 
     public float Darkening { get { return m_Darkening; } }
     public SpriteRenderer ScheibenPrefab { get { return m_ScheibenPrefab; } }
