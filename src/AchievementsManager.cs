@@ -4,13 +4,13 @@ using GooglePlayGames;
 public class AchievementsManager
 {
 
-    public const string Score_Leaderbord_ID = GPGScns.leaderboard_score;
+    public const string Score_Leaderbord_ID = GPGSIds.leaderboard_score;
     public const string Extreme_Score_Leaderboard_ID = "LEADERBOARD_EXTREME_SCORE_ID";
     static System.Action<bool> writeStatsInResolution;
     static System.Action<bool> readStatsInResolution;
     static System.Action<bool> deleteStatsInResolution;
 
-    static string[] Achievements = { GPGScns.achievement_up_we_go, GPGScns.achievement_take_me_higher, GPGScns.achievement_higher_than_the_stars, GPGScns.achievement_wealthy, GPGScns.achievement_hello_darkness_my_old_friend, GPGScns.achievement_bad_luck_brian, GPGScns.achievement_good_guy_greg, GPGScns.achievement_its_something, "ACHIEVEMENT_DIVERSITY_ID" };
+    static string[] Achievements = { GPGSIds.achievement_up_we_go, GPGSIds.achievement_take_me_higher, GPGSIds.achievement_higher_than_the_stars, GPGSIds.achievement_wealthy, GPGSIds.achievement_hello_darkness_my_old_friend, GPGSIds.achievement_bad_luck_brian, GPGSIds.achievement_good_guy_greg, GPGSIds.achievement_its_something, "ACHIEVEMENT_DIVERSITY_ID" };
 
     static bool m_Initialized = false;
 

@@ -1,4 +1,4 @@
-public static class GPGScns {
+public static class GPGSIds {
      public const  string achievement_up_we_go = "ACHIEVEMENT_UP_WE_GO_ID";
      public const  string achievement_take_me_higher = "ACHIEVEMENT_TAKE_ME_HIGHER_ID";
      public const  string achievement_its_something = "ACHIEVEMENT_ITS_SOMETHING_ID";
