@@ -26,6 +26,7 @@ public class MenuTests : Play
     public void Managers_StayOneAcrossSceneLoads_BackgroundParticlesKeepComing()
     {
         ColorManager colors = ColorManager.Instance;
+        Do("seed 1");
         for (int i = 0; i < 5; i++)
         {
             Do("Menu OnPlayClick", "wait 3", "GameController PauseButtonClicked", "PauseScreen OnMenuClick", "wait 3");
